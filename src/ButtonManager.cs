@@ -191,7 +191,7 @@ public class ButtonManager : MonoBehaviour {
         bool isJapanese = Application.systemLanguage == SystemLanguage.Japanese;
 
         text = !isJapanese ? "Sound " : "サウンド ";
-        text += !FindObjectOfType<ConfigManager>().GetConfigFlag(ConfigManager.TYPE.SOUND) ? "OFF" : "ON";
+        text += FindObjectOfType<ConfigManager>().GetConfigFlag(ConfigManager.TYPE.SOUND) ? "OFF" : "ON";
 
         this.soundConfigButtonText.text = text;
     }
