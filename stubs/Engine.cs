@@ -447,7 +447,7 @@ namespace UnityEngine
 
         public static void Quit()
         {
-            Console.WriteLine("[quit]");
+            Console.WriteLine("[application] quit");
             Engine.quitRequested = true;
         }
 
