@@ -64,13 +64,20 @@ public class AdManager : MonoBehaviour
 
 public static class Notification
 {
+    private static int registered;
+
     public static void RegisterLocalNotification(int id, double seconds, string message)
     {
+        registered++;
         Console.WriteLine("[notification] #" + id + " in " + (long)seconds + "s: " + message);
     }
 
     public static void ResetAllLocalNotifications()
     {
-        Console.WriteLine("[notification] all cleared");
+        if (registered > 0)
+        {
+            Console.WriteLine("[notification] " + registered + " cleared");
+        }
+        registered = 0;
     }
 }

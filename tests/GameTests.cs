@@ -218,18 +218,27 @@ public class GameTests
     }
 
     [Fact]
-    public void TransferErrorsShowTheirDialogs()
+    public void RestoreWithAWrongCodeShowsTheErrorAndCancelCloses()
     {
         this.NewGame();
         Assert.DoesNotContain("<input", Screen(this.Tap("menu", "data_transfer_get", "cancel")));
         Assert.Contains("Dialog: 輸入機種變更編號時發生錯誤。", this.Tap("menu", "data_transfer_get", "type 000", "ok"));
+    }
+
+    [Fact]
+    public void WithTheServerDownTheNoticeIsSkippedAndSavingFails()
+    {
+        this.NewGame();
+        GameServer.Notice = new { title = "公告" };
         GameServer.Stop();
         try
         {
-            Assert.Contains("Dialog: 發生錯誤", this.Tap("ok", "menu", "data_transfer_add", "yes"));
+            Assert.DoesNotContain("Dialog", Screen(this.Start()));
+            Assert.Contains("Dialog: 發生錯誤", this.Tap("menu", "data_transfer_add", "yes"));
         }
         finally
         {
+            GameServer.Notice = new { };
             GameServer.Start();
         }
     }
