@@ -62,10 +62,7 @@ public class DialogManager : SingletonMonoBehaviour<DialogManager>
             this.dialogPanel.SetActive(true);
         });
 
-        if (this.dialogPanel.activeSelf == false)
-        {
-            this.waitingDialogs.Dequeue()();
-        }
+        this.ShowNextDialog();
     }
 
     public void OnButtonClick(string buttonName)
@@ -73,6 +70,11 @@ public class DialogManager : SingletonMonoBehaviour<DialogManager>
         this.dialogPanel.SetActive(false);
         this.callback(buttonName != "no");
 
+        this.ShowNextDialog();
+    }
+
+    private void ShowNextDialog()
+    {
         if (this.dialogPanel.activeSelf == false && this.waitingDialogs.Count > 0)
         {
             this.waitingDialogs.Dequeue()();
