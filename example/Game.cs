@@ -62,7 +62,10 @@ public class Game
             {
                 Console.WriteLine("(no button \"" + line + "\" on screen)");
             }
-            button?.Click();
+            else
+            {
+                button.Click();
+            }
         }
     }
 

@@ -43,12 +43,7 @@ public class GrowManager : MonoBehaviour
 
         PlayerPrefs.SetInt(DISP_DAY_SAVE_KEY, day);
 
-        DialogManager.Instance.SetLabel(Define.NORMAL_DIALOG_SELECT_TEXT_1
-                                        , Define.NORMAL_DIALOG_SELECT_TEXT_2
-                                        , Define.NORMAL_DIALOG_SELECT_TEXT_3);
-        DialogManager.Instance.ShowSubmitDialog(FindObjectOfType<Player>().GetPlayerName() + "長大了！"
-                                                , "今天是第" + day + "天。"
-                                                , (bool result) => { });
+        Dialog.ShowNormalDialog(FindObjectOfType<Player>().GetPlayerName() + "長大了！", "今天是第" + day + "天。");
     }
 
     public void incrementPoolLv()

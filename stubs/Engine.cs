@@ -303,11 +303,6 @@ namespace UnityEngine
         {
             Engine.Step(this, routine);
         }
-
-        public static void Destroy(Object target)
-        {
-            Object.Destroy(target);
-        }
     }
 
     public class WaitForSeconds
