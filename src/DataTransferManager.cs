@@ -11,8 +11,7 @@ public class DataTransferManager : MonoBehaviour {
 
     public void AddData()
     {
-        string confirmDialogMessage;
-        confirmDialogMessage = "本功能的目的、是為了更換手機時臨時保存資料、在新手機中可以還原。\n確定要保存資料、並生成手機變更編碼嗎？";
+        string confirmDialogMessage = "本功能的目的、是為了更換手機時臨時保存資料、在新手機中可以還原。\n確定要保存資料、並生成手機變更編碼嗎？";
         Dialog.ShowSelectDialog(confirmDialogMessage
                                 , (bool dialogResult) =>
                                 {
@@ -68,16 +67,13 @@ public class DataTransferManager : MonoBehaviour {
             {
                 DataTransferGetResult jsonObj = LitJson.JsonMapper.ToObject<DataTransferGetResult>(resultText);
 
-                var dataMessage = jsonObj.name + "\n" + jsonObj.date_text;
-
                 // Overwrites the local name and first save date, then reloads the scene so every
                 // manager rereads the restored values.
                 FindObjectOfType<Player>().SetPlayerName(jsonObj.name);
 
                 FindObjectOfType<TimeManager>().forceSetFirstSaveDate(jsonObj.date_text);
 
-                string message;
-                message = "已成功輸入手機變更編號。還原資料。";
+                string message = "已成功輸入手機變更編號。還原資料。";
                 DialogManager.Instance.SetLabel(Define.NORMAL_DIALOG_SELECT_TEXT_1
                                         , Define.NORMAL_DIALOG_SELECT_TEXT_2
                                         , Define.NORMAL_DIALOG_SELECT_TEXT_3);
@@ -99,8 +95,7 @@ public class DataTransferManager : MonoBehaviour {
     /// </summary>
     private IEnumerator GetJson(string url, Action<string> callback)
     {
-        var serverNoticeUrl = url;
-        WWW www = new WWW(serverNoticeUrl);
+        WWW www = new WWW(url);
         yield return www;
 
         // Only a body shaped like JSON is passed on; an HTML error page with no transport error
@@ -163,8 +158,6 @@ public class DataTransferManager : MonoBehaviour {
         if (resultText != string.Empty)
         {
             DataTransferGetResult jsonObj = LitJson.JsonMapper.ToObject<DataTransferGetResult>(resultText);
-
-            var dataMessage = jsonObj.name + "\n" + jsonObj.date_text;
 
             FindObjectOfType<Player>().SetPlayerName(jsonObj.name);
 
