@@ -113,8 +113,7 @@ public class ButtonManager : MonoBehaviour {
 
             case "other_apps":
                 // ストア掲載ページを開く
-                var url = Define.OTHER_APPS_URL;
-                Application.OpenURL(url);
+                Application.OpenURL(Define.OTHER_APPS_URL);
                 break;
 
             case "sound":
@@ -143,8 +142,7 @@ public class ButtonManager : MonoBehaviour {
                 break;
 
             case "quit":
-                string dialogTitle;
-                dialogTitle = "你想退出應用程序？";
+                string dialogTitle = "你想退出應用程序？";
                 DialogManager.Instance.SetLabel(Define.NORMAL_DIALOG_SELECT_TEXT_1
                                                 , Define.NORMAL_DIALOG_SELECT_TEXT_2
                                                 , Define.NORMAL_DIALOG_SELECT_TEXT_3);
@@ -178,19 +176,16 @@ public class ButtonManager : MonoBehaviour {
 
     private void UpdateBgmConfigButtonText()
     {
-        string text;
-        text = "BGM：" + FindObjectOfType<BgmManager>().GetCurrentBgmNoText();
+        string text = "BGM：" + FindObjectOfType<BgmManager>().GetCurrentBgmNoText();
 
         this.bgmConfigButtonText.text = text;
     }
 
     private void UpdateSoundConfigButtonText()
     {
-        string text;
-
         bool isJapanese = Application.systemLanguage == SystemLanguage.Japanese;
 
-        text = !isJapanese ? "Sound " : "サウンド ";
+        string text = !isJapanese ? "Sound " : "サウンド ";
         text += FindObjectOfType<ConfigManager>().GetConfigFlag(ConfigManager.TYPE.SOUND) ? "OFF" : "ON";
 
         this.soundConfigButtonText.text = text;
